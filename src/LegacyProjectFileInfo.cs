@@ -4,8 +4,6 @@ using System.Text;
 
 using Framework;
 
-using Sonic.Framework.Localizing;
-
 namespace PelvaNia.Framework
 {
     /// <summary>

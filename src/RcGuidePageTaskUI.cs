@@ -242,6 +242,24 @@ namespace PelvaNia.Framework
         }
 
         /// <summary>
+        /// Opens the help page that the plugin manager's redirect gives for this task.
+        /// </summary>
+        private void cmdBindingHelp_Executed(object sender, ExecutedRoutedEventArgs e)
+        {
+            if (this.TaskInfo != null)
+            {
+                String helpUrl = (PluginMgr.Current as RcPluginMgr).CreateRedirectURL(this.TaskInfo.Key);
+
+                if (!String.IsNullOrEmpty(helpUrl))
+                {
+                    System.Diagnostics.Process.Start(helpUrl);
+                }
+            }
+
+            e.Handled = true;
+        }
+
+        /// <summary>
         /// TaskInfo can arrive after construction, so the whole page is rebuilt when it changes.
         /// </summary>
         private void RcGuidePageTaskUI_PropertyChanged(object sender, PropertyChangedEventArgs e)

@@ -2,9 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows;
 
-using Local.Framework;
-
-using Sonic.Framework.Localizing;
 using Sonic.PluginFramework;
 
 namespace PelvaNia.Framework

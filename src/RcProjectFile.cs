@@ -4,11 +4,7 @@ using System.IO;
 using System.Xml;
 using System.Xml.Serialization;
 
-using Data.IO;
-
 using Framework;
-
-using Sonic.Framework.Localizing;
 
 namespace PelvaNia.Framework
 {
