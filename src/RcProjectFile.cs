@@ -125,7 +125,7 @@ namespace PelvaNia.Framework
                                 UTrace.TraceOut.Error(e.InnerException);
                             }
 
-                            // The reader is not closed on this path.
+                            reader.Close();
                             projectInfo = new ProjectFileInfo();
                         }
                     }
@@ -222,9 +222,10 @@ namespace PelvaNia.Framework
             bool success = true;
 
             // Create instance of the save info class
+            T _saveInfo = saveInfo;
             if (default(T) == null)
             {
-                T _saveInfo = new T();
+                _saveInfo = new T();
 
                 if (saveInfo != null)
                 {
@@ -238,9 +239,8 @@ namespace PelvaNia.Framework
                 System.Text.StringBuilder builder = new System.Text.StringBuilder();
                 XmlSerializer xmlSerializer = new XmlSerializer(typeof(T));
 
-                // Serializes the passed object directly; a null saveInfo goes through the
-                // serializer and its failure is reported as false.
-                xmlSerializer.Serialize(XmlWriter.Create(builder), saveInfo);
+                // A null saveInfo is saved as a new instance.
+                xmlSerializer.Serialize(XmlWriter.Create(builder), _saveInfo);
                 doc.Load(new StringReader(builder.ToString()));
             }
             catch (Exception e)

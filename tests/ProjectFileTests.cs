@@ -40,6 +40,23 @@ namespace PelvaNia.Framework.Tests
         }
 
         [Fact]
+        public void NullDataIsSavedAsNewObject()
+        {
+            string fileName = TempFile();
+
+            try
+            {
+                RcProjectFile.ProjectSaveFile<SerializableList>(fileName, "TaskA", null);
+
+                Assert.Empty(RcProjectFile.ProjectLoadFile(fileName).GetDataObject<SerializableList>().Items);
+            }
+            finally
+            {
+                File.Delete(fileName);
+            }
+        }
+
+        [Fact]
         public void EmptyTaskKeyWritesNoFile()
         {
             string fileName = TempFile();
