@@ -102,8 +102,17 @@ namespace PelvaNia.Framework
 
                 if (xmlSerializer != null)
                 {
-                    // Create reader
-                    StreamReader reader = new StreamReader(fileName);
+                    // Create reader; a locked or denied file leaves it null
+                    StreamReader reader = null;
+                    try
+                    {
+                        reader = new StreamReader(fileName);
+                    }
+                    catch (Exception e)
+                    {
+                        UTrace.TraceOut.Error(e);
+                    }
+
                     if (reader != null)
                     {
                         try
@@ -170,8 +179,17 @@ namespace PelvaNia.Framework
                 XmlSerializer xmlSerializer = new XmlSerializer(typeof(ProjectFileInfo));
                 if (xmlSerializer != null)
                 {
-                    // Create the writer
-                    StreamWriter writer = new StreamWriter( fileName );
+                    // Create the writer; a read-only or locked path leaves it null
+                    StreamWriter writer = null;
+                    try
+                    {
+                        writer = new StreamWriter( fileName );
+                    }
+                    catch (Exception e)
+                    {
+                        UTrace.TraceOut.Error(e);
+                    }
+
                     if (writer != null)
                     {
                         try
@@ -199,6 +217,7 @@ namespace PelvaNia.Framework
                     else
                     {
                         UTrace.TraceOut.Error("ProjectSaveFile: Failed to create StreamWriter object from {0}!", fileName);
+                        projectInfo = new ProjectFileInfo();
                     }
                 }
                 else

@@ -79,6 +79,11 @@ namespace PelvaNia.Framework.Tests
 
                 Assert.False(loaded.Valid);
                 Assert.Equal(fileName, loaded.FileName);
+
+                using (File.Open(fileName, FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                {
+                    Assert.False(RcProjectFile.ProjectLoadFile(fileName).Valid);
+                }
             }
             finally
             {
