@@ -24,10 +24,11 @@ namespace PelvaNia.Framework
         public LegacyProjectFileInfo(string legacyFilePath)
         {
             _fileName = legacyFilePath;
+            BinaryReader br = null;
 
             try
             {
-                BinaryReader br = new BinaryReader(File.OpenRead(legacyFilePath));
+                br = new BinaryReader(File.OpenRead(legacyFilePath));
 
                 _magicNumber = br.ReadUInt32();
                 _fileVersion = br.ReadUInt32();
@@ -54,6 +55,11 @@ namespace PelvaNia.Framework
                 if (e.InnerException != null)
                 {
                     UTrace.TraceOut.Error( e.InnerException );
+                }
+
+                if (br != null)
+                {
+                    br.Close();
                 }
 
                 _magicNumber = 0;
