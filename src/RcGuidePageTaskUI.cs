@@ -152,8 +152,12 @@ namespace PelvaNia.Framework
 
                 String strOfflineDocPath = String.Format("{0}_BottomTP.html", this.TaskInfo.Category.Key);
 
-                // Get the bottom touchpoint html page from the offline content.
-                Path.Combine(strOfflineContentPath, strOfflineDocPath);
+                // Get the bottom touchpoint html page from the offline content; a task that
+                // shows HTML keeps its own page.
+                if (TaskInfo.bShowHtml == false)
+                {
+                    TouchPoint.OfflineContent = Path.Combine(strOfflineContentPath, strOfflineDocPath);
+                }
             }
 
             // Applied after the paths so the frame starts with the current global enable setting.
