@@ -179,7 +179,7 @@ namespace PelvaNia.Framework
                 int i = 0;
                 int j = 0;
 
-                List<SubCategoryList> _pendingTasks = new List<SubCategoryList>();
+                List<SubCategoryList> subCategoryLists = new List<SubCategoryList>();
 
                 // Get all the subcategories that have visible tasks
                 CollectionViewSource view = new CollectionViewSource();
@@ -195,12 +195,12 @@ namespace PelvaNia.Framework
                     SubCategoryList ctrl = new SubCategoryList(TaskInfo.Category, subcat);
 
                     if (ctrl.HasVisibleChildren)
-                        _pendingTasks.Add(ctrl);
+                        subCategoryLists.Add(ctrl);
                 }
 
                 // Rows needed for the first column, rounded up so the first column holds the extra
                 // item, e.g. 5 lists give 3 rows, 3 in the left column and 2 in the right.
-                int colHalf = (int)Math.Ceiling(_pendingTasks.Count / (double)2);
+                int colHalf = (int)Math.Ceiling(subCategoryLists.Count / (double)2);
 
                 for (int rows = 0; rows < colHalf; rows++)
                 {
@@ -209,7 +209,7 @@ namespace PelvaNia.Framework
                     this.SubCatGrid.RowDefinitions.Add(row);
                 }
 
-                foreach (SubCategoryList ctrl in _pendingTasks)
+                foreach (SubCategoryList ctrl in subCategoryLists)
                 {
                     ctrl.SetValue( Grid.RowProperty,      i );
                     ctrl.SetValue( Grid.ColumnProperty,   j );

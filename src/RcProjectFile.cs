@@ -57,7 +57,7 @@ namespace PelvaNia.Framework
         public T GetDataObject<T>()
             where T : new()
         {
-            return RcProjectFile.DeserializeFomXmlDocument<T>(SaveDataObject);
+            return RcProjectFile.DeserializeFromXmlDocument<T>(SaveDataObject);
         }
 
         public uint FileVersion
@@ -241,14 +241,14 @@ namespace PelvaNia.Framework
             bool success = true;
 
             // Create instance of the save info class
-            T _saveInfo = saveInfo;
+            T saveObject = saveInfo;
             if (default(T) == null)
             {
-                _saveInfo = new T();
+                saveObject = new T();
 
                 if (saveInfo != null)
                 {
-                    _saveInfo = saveInfo;
+                    saveObject = saveInfo;
                 }
             }
 
@@ -259,7 +259,7 @@ namespace PelvaNia.Framework
                 XmlSerializer xmlSerializer = new XmlSerializer(typeof(T));
 
                 // A null saveInfo is saved as a new instance.
-                xmlSerializer.Serialize(XmlWriter.Create(builder), _saveInfo);
+                xmlSerializer.Serialize(XmlWriter.Create(builder), saveObject);
                 doc.Load(new StringReader(builder.ToString()));
             }
             catch (Exception e)
@@ -279,7 +279,7 @@ namespace PelvaNia.Framework
         /// <summary>
         /// Round-trips the document through a string so the serializer can read it as T.
         /// </summary>
-        internal static T DeserializeFomXmlDocument<T>(XmlDocument doc)
+        internal static T DeserializeFromXmlDocument<T>(XmlDocument doc)
             where T : new()
         {
             // Create instance of the save info class
