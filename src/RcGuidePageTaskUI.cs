@@ -71,17 +71,14 @@ namespace PelvaNia.Framework
         /// </summary>
         public void OnMainWindowSizeChanged(double mainWindowHeight, double mainWindowWidth)
         {
-            double newMainWindowHeight = mainWindowHeight;
-            double newMainWindowWidth = mainWindowWidth;
-
-            if (Functions.ScreenHeight < 768 && newMainWindowHeight > 0)
+            if (Functions.ScreenHeight < 768 && mainWindowHeight > 0)
             {
-                TouchPoint.Height = (int)(((newMainWindowHeight * 100) / 738));
+                TouchPoint.Height = (int)((mainWindowHeight * 100) / 738);
             }
 
-            if (Functions.ScreenWidth < 1024 && newMainWindowWidth > 189)
+            if (Functions.ScreenWidth < 1024 && mainWindowWidth > 189)
             {
-                TouchPoint.Width = (newMainWindowWidth - 189);
+                TouchPoint.Width = (mainWindowWidth - 189);
             }
         }
 
@@ -107,8 +104,6 @@ namespace PelvaNia.Framework
         {
             // Set all the paths for the touchpoint browser...
             String strOfflineContentPath = Functions.GetOfflineContentPath();
-
-            String strOfflineEntryDoc = String.Empty;
 
             if (this.TaskInfo != null && this.TaskInfo.Category != null)
             {
@@ -200,7 +195,7 @@ namespace PelvaNia.Framework
 
                 // Rows needed for the first column, rounded up so the first column holds the extra
                 // item, e.g. 5 lists give 3 rows, 3 in the left column and 2 in the right.
-                int colHalf = (int)Math.Ceiling(subCategoryLists.Count / (double)2);
+                int colHalf = (int)Math.Ceiling(subCategoryLists.Count / 2.0);
 
                 for (int rows = 0; rows < colHalf; rows++)
                 {

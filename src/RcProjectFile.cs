@@ -341,11 +341,9 @@ namespace PelvaNia.Framework
                 if (value == null)
                     return;
 
-                object[] addedItems = (object[])value;
-
                 listItems.Clear();
 
-                foreach (object item in addedItems)
+                foreach (object item in value)
                 {
                     listItems.Add(item);
                 }

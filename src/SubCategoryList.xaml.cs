@@ -184,9 +184,6 @@ namespace PelvaNia.Framework
                                 if (LearnMoreBtn != null)
                                 {
                                     LearnMoreBtn.Content = clickedTask.LearnMoreText;
-
-                                    System.Windows.Documents.Hyperlink Spot = (System.Windows.Documents.Hyperlink)LearnMoreBtn.Template.FindName("UrlLink", LearnMoreBtn);
-
                                 }
                             }
                         }
